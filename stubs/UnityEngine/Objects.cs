@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             var c = new T { gameObject = this };
             components.Add(c);
-            Host.components.Add(c);
+            Host.Register(c);
             return c;
         }
 
@@ -106,7 +106,7 @@ namespace UnityEngine
             var c = (Component)MemberwiseClone();
             c.gameObject = owner;
             owner.components.Add(c);
-            Host.components.Add(c);
+            Host.Register(c);
             return c;
         }
     }

@@ -17,11 +17,19 @@ namespace UnityEngine
         public float farClipPlane = 1000;
         const float nearClipPlane = 0.3f;
 
-        internal bool Sees(Vector3 point)
+        /// <summary>Whether the view frustum holds each point, tested from one pose of the camera.</summary>
+        internal Func<Vector3, bool> View()
         {
-            Vector3 p = Quaternion.Inverse(transform.rotation) * (point - transform.position);
+            Quaternion toView = Quaternion.Inverse(transform.rotation);
+            Vector3 eye = transform.position;
             float slope = (float)Math.Tan(fieldOfView * Math.PI / 360);
-            return p.z > nearClipPlane && p.z < farClipPlane && Math.Abs(p.y) <= p.z * slope && Math.Abs(p.x) <= p.z * slope * aspect;
+            return point =>
+            {
+                Vector3 d = point - eye;
+                if (d.sqrMagnitude >= farClipPlane * farClipPlane) return false;
+                Vector3 p = toView * d;
+                return p.z > nearClipPlane && Math.Abs(p.y) <= p.z * slope && Math.Abs(p.x) <= p.z * slope * aspect;
+            };
         }
     }
 
@@ -36,10 +44,11 @@ namespace UnityEngine
         {
             Camera camera = Camera.main;
             bool cameraOn = camera != null && camera.enabled && camera.gameObject.activeInHierarchy;
-            foreach (var r in Host.components.OfType<Renderer>().ToArray())
+            Func<Vector3, bool> sees = cameraOn ? camera.View() : null;
+            foreach (var r in Host.renderers.ToArray())
             {
                 bool active = r.gameObject.activeInHierarchy;
-                bool now = cameraOn && r.enabled && active && camera.Sees(r.transform.position);
+                bool now = cameraOn && r.enabled && active && sees(r.transform.position);
                 if (now == r.visible) continue;
                 r.visible = now;
                 if (active) Host.SendToObject(r.gameObject, now ? "OnBecameVisible" : "OnBecameInvisible");
