@@ -33,10 +33,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Visible while enabled, active and inside the main camera's view.</summary>
+    /// <summary>Visible while active and inside the main camera's view.</summary>
     public class Renderer : Component
     {
-        public bool enabled = true;
         bool visible;
 
         /// <summary>Sends OnBecameVisible or OnBecameInvisible to the object's behaviours on each change.</summary>
@@ -48,7 +47,7 @@ namespace UnityEngine
             foreach (var r in Host.renderers.ToArray())
             {
                 bool active = r.gameObject.activeInHierarchy;
-                bool now = cameraOn && r.enabled && active && sees(r.transform.position);
+                bool now = cameraOn && active && sees(r.transform.position);
                 if (now == r.visible) continue;
                 r.visible = now;
                 if (active) Host.SendToObject(r.gameObject, now ? "OnBecameVisible" : "OnBecameInvisible");
