@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the main camera, renderers and what they see, global shader values and map textures.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using StbImageSharp;
 
 namespace UnityEngine
@@ -44,8 +43,9 @@ namespace UnityEngine
             Camera camera = Camera.main;
             bool cameraOn = camera != null && camera.enabled && camera.gameObject.activeInHierarchy;
             Func<Vector3, bool> sees = cameraOn ? camera.View() : null;
-            foreach (var r in Host.renderers.ToArray())
+            for (int i = 0, count = Host.renderers.Count; i < count; i++)
             {
+                Renderer r = Host.renderers[i];
                 bool active = r.gameObject.activeInHierarchy;
                 bool now = cameraOn && active && sees(r.transform.position);
                 if (now == r.visible) continue;
