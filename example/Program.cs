@@ -17,6 +17,7 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     var held = new Dictionary<string, float>();
+    var pressed = new List<string>();
     float seconds = -1;
     bool parsed = words.Length > 0 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) && seconds >= 0;
     foreach (string word in words.Skip(1))
@@ -24,8 +25,10 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
         string[] pair = word.Split('=');
         if (pair.Length == 2 && axes.ContainsKey(pair[0]) && float.TryParse(pair[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             held[axes[pair[0]]] = value;
+        else if (buttons.Contains(word))
+            pressed.Add(word);
         else
-            parsed &= pair.Length == 1 && buttons.Contains(word);
+            parsed = false;
     }
     if (!parsed)
     {
@@ -35,7 +38,7 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
     Host.ReleaseAll();
     foreach (var axis in held)
         Host.Hold(axis.Key, axis.Value);
-    foreach (string button in words.Skip(1).Where(buttons.Contains))
+    foreach (string button in pressed)
         Host.Press(button);
     Host.Run(seconds, paced: true);
 
