@@ -134,7 +134,7 @@ public class AreaGenerator : MonoBehaviour
 
     /// <summary>
     /// Rebuilds chunks Global has marked but this generator has not built; the window spans chunk
-    /// x-2 to x+1, four chunks each way.
+    /// x-2 to x+1, four chunks each way, cut off at the grid's edges.
     /// </summary>
     protected void checkChunksForced()
     {
@@ -146,12 +146,10 @@ public class AreaGenerator : MonoBehaviour
         int x = (int)Mathf.Floor(Global.playerPosition.x / Global.chunkSize);
         int y = (int)Mathf.Floor(Global.playerPosition.z / Global.chunkSize);
 
-        for (int vx = x - 2; vx < x + 2; vx++)
+        for (int vx = Mathf.Max(x - 2, 0); vx < Mathf.Min(x + 2, 5000 / Global.chunkSize); vx++)
         {
-            for (int vy = y - 2; vy < y + 2; vy++)
+            for (int vy = Mathf.Max(y - 2, 0); vy < Mathf.Min(y + 2, 5000 / Global.chunkSize); vy++)
             {
-                // A player within two chunks of the grid's low edge gives a negative index and
-                // throws.
                 if (chunks[vx, vy] != Global.chunks[vx, vy])
                 {
                     if (Global.chunks[vx, vy])

@@ -25,9 +25,8 @@ public static class Global
     public static Vector3 playerPosition { 
         get { return _playerPosition; }
         set { _playerPosition = value; 
-            // Compares y, not z, against 5000; moving far enough marks chunks around the new
-            // position.
-            if(value.x < 5000 && value.y < 5000) { 
+            // Inside the 5000-unit grid, moving far enough marks chunks around the new position.
+            if(value.x < 5000 && value.z < 5000) { 
                 // Squared distance against chunkSize: with 100, about 10 units of movement.
                 if ((value - _lastChunkCheck).sqrMagnitude > Global.chunkSize)
                 {
@@ -62,11 +61,10 @@ public static class Global
         int x = (int)Mathf.Floor(pos.x / Global.chunkSize);
         int y = (int)Mathf.Floor(pos.z / Global.chunkSize);
 
-        // Marks a four by four block, chunk x-2 to x+1; negative or out-of-range indices throw
-        // near the edges.
-        for (int vx = x - 2; vx < x + 2; vx++)
+        // Marks a four by four block, chunk x-2 to x+1, cut off at the grid's edges.
+        for (int vx = Mathf.Max(x - 2, 0); vx < Mathf.Min(x + 2, 5000 / Global.chunkSize); vx++)
         {
-            for (int vy = y - 2; vy < y + 2; vy++)
+            for (int vy = Mathf.Max(y - 2, 0); vy < Mathf.Min(y + 2, 5000 / Global.chunkSize); vy++)
             {
                 chunks[vx, vy] = true;
             }

@@ -164,12 +164,11 @@ public class Level3_Generator : AreaGenerator
     }
 
 
-    /// <summary>
-    /// Exact float equality on r, g and b, unlike the 0.1 tolerance of the other stages, so a
-    /// texture must hold the colour exactly.
-    /// </summary>
     private bool checkColor(Color a, Color b)
     {
-        return a.r == b.r && a.b == b.b && a.g == b.g;
+        float error = 0.1f;
+
+        // Each of r, g and b must be within 0.1, as in the other stages; alpha is ignored.
+        return Mathf.Abs(a.r - b.r) < error && Mathf.Abs(a.g - b.g) < error && Mathf.Abs(a.b - b.b) < error;
     }
 }

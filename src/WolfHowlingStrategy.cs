@@ -29,7 +29,7 @@ public class WolfHowlingStrategy : WolfStrategy
             rand = UnityEngine.Random.insideUnitCircle * 1000;
         }
 
-        transform.position = Global.playerPosition + rand;
+        transform.position = Global.playerPosition + new Vector3(rand.x, 0, rand.y);
     }
 
     private void chase() {
@@ -46,7 +46,7 @@ public class WolfHowlingStrategy : WolfStrategy
         // offset on x and z.
         Vector3 insecurePosition = transform.position + (Global.playerPosition - transform.position).normalized * 100 + new Vector3(randDelta.x, 0, randDelta.y);
         // Placed 1 unit above the sampled terrain height.
-        insecurePosition.y = Terrain.activeTerrain.SampleHeight(transform.position) + 1.0f;
+        insecurePosition.y = Terrain.activeTerrain.SampleHeight(insecurePosition) + 1.0f;
 
         transform.position = insecurePosition;
 

@@ -17,6 +17,6 @@ public class WolfIddleStrategy : WolfStrategy
             rand = UnityEngine.Random.insideUnitCircle * 1000;
         }
 
-        transform.position = Global.playerPosition + rand;
+        transform.position = Global.playerPosition + new Vector3(rand.x, 0, rand.y);
     }
 }

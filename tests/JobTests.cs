@@ -187,6 +187,14 @@ public class JobTests : SceneTest
         Assert.InRange(Flat(wolf.transform.position, player), 100, 200);
         Vector3 away = player - Global.hutPosition, toWolf = wolf.transform.position - player;
         Assert.True(away.x * toWolf.x + away.z * toWolf.z > 0);
+
+        foreach (WolfStrategy strategy in new[] { wolf.howlingStrategy, wolf.iddleStrategy })
+        {
+            strategy.flee();
+            Vector3 offset = strategy.transform.position - Global.playerPosition;
+            Assert.Equal(0, offset.y);
+            Assert.InRange(offset.magnitude, 10, 1000);
+        }
     }
 
     [Fact]

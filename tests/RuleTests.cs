@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The rules that the jobs rest on.</summary>
 public class RuleTests : SceneTest
 {
-    /// <summary>Reaches the grid that a generator pins into.</summary>
+    /// <summary>Reaches the grid that a generator pins into and builds from.</summary>
     class Grid : AreaGenerator
     {
         public string Pin(int x, int y, string type, int cellX, int cellY)
@@ -16,30 +16,40 @@ public class RuleTests : SceneTest
             PinRelative(x, y, type);
             return generatedMap[cellX, cellY];
         }
+
+        public void Build() => checkChunksForced();
     }
 
     [Fact]
-    public void Chunks_are_marked_4_by_4_and_pins_outside_the_grid_are_skipped_but_a_hut_is_recorded()
+    public void Chunks_are_marked_4_by_4_within_the_grid_and_pins_outside_it_are_skipped_but_a_hut_is_recorded()
     {
-        Global.resetChunks();
-        Global.checkChunks(new Vector3(2550, 0, 2550));
-        var marked = new List<(int, int)>();
-        for (int x = 0; x < 50; x++)
-            for (int y = 0; y < 50; y++)
-                if (Global.chunks[x, y]) marked.Add((x, y));
-        Assert.Equal(from x in Enumerable.Range(23, 4) from y in Enumerable.Range(23, 4) select (x, y), marked);
-
         Play(0.1f);
+        List<(int, int)> Marked(Vector3 position)
+        {
+            Global.resetChunks();
+            Global.checkChunks(position);
+            var marked = new List<(int, int)>();
+            for (int x = 0; x < 50; x++)
+                for (int y = 0; y < 50; y++)
+                    if (Global.chunks[x, y]) marked.Add((x, y));
+            return marked;
+        }
+        Assert.Equal(from x in Enumerable.Range(23, 4) from y in Enumerable.Range(23, 4) select (x, y), Marked(new Vector3(2550, 0, 2550)));
+        Assert.Equal(from x in Enumerable.Range(0, 2) from y in Enumerable.Range(47, 3) select (x, y), Marked(new Vector3(30, 0, 4990)));
+
         var grid = new GameObject("grid").AddComponent<Grid>();
         grid.init();
         Assert.Equal("tree", grid.Pin(1, 0, "tree", 2505, 2500));
         Assert.Equal("", grid.Pin(-500, 0, "hut", 0, 2500));
         Assert.Equal(new Vector3(0, 10, 2500), Global.hutPosition);
         Assert.Equal("", grid.Pin(500, 0, "tree", 4999, 2500));
+
+        Global.playerPosition = new Vector3(30, 11, 4990);
+        grid.Build();
     }
 
     [Fact]
-    public void Level_3_matches_map_colours_exactly_the_other_stages_within_a_tenth()
+    public void Stages_match_map_colours_within_a_tenth()
     {
         foreach (AreaGenerator generator in new AreaGenerator[] { scene.level1.generator, scene.level3.generator })
         {
@@ -49,8 +59,9 @@ public class RuleTests : SceneTest
 
         Play(31.1f);
 
-        Assert.Equal(new[] { MapCell(0, 0, 4), MapCell(2, 1, 4) }.OrderBy(c => c), Cells(scene.level1.appearingArea));
-        Assert.Equal(new[] { MapCell(0, 0, 4) }, Cells(scene.level3.appearingArea));
+        var expected = new[] { MapCell(0, 0, 4), MapCell(2, 1, 4) }.OrderBy(c => c);
+        Assert.Equal(expected, Cells(scene.level1.appearingArea));
+        Assert.Equal(expected, Cells(scene.level3.appearingArea));
     }
 
     [Fact]
