@@ -85,11 +85,11 @@ public class PlayerMovement : MonoBehaviour
             z *= 0;
         }
 
-        float MAX_HORIZONTAL_VELOCITY = 10;
+        float MAX_VERTICAL_VELOCITY = 10;
 
         velocity.y -= gravity * Time.deltaTime;
         // Clamps velocity.y to the range -10..10.
-        velocity.y = velocity.y > MAX_HORIZONTAL_VELOCITY ? MAX_HORIZONTAL_VELOCITY : velocity.y < -MAX_HORIZONTAL_VELOCITY ? -MAX_HORIZONTAL_VELOCITY : velocity.y;
+        velocity.y = velocity.y > MAX_VERTICAL_VELOCITY ? MAX_VERTICAL_VELOCITY : velocity.y < -MAX_VERTICAL_VELOCITY ? -MAX_VERTICAL_VELOCITY : velocity.y;
 
         move = transform.right * x + transform.forward * z;
 
