@@ -65,8 +65,7 @@ public class WolfChasingStrategy : WolfStrategy
         bool shouldMove = dist > 3;
 
         if (shouldMove) {
-            Vector3 dopDist = new Vector3(0, 0, 0);
-            transform.Translate((Global.playerPosition - (transform.position + dopDist)).normalized * speed * relativeSpeed * Time.deltaTime);
+            transform.Translate((Global.playerPosition - transform.position).normalized * speed * relativeSpeed * Time.deltaTime);
         } else {
             transform.position = Global.playerPosition - new Vector3(0, 1.4f, 0);
         }

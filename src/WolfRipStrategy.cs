@@ -51,8 +51,7 @@ public class WolfRipStrategy : WolfStrategy
     void chase(){
 
         if ((Global.playerPosition - transform.position).sqrMagnitude > 3f){
-            var corr = new Vector3(0, 0, 0);
-            transform.Translate((Global.playerPosition-(transform.position+corr)).normalized*speed * relativeSpeed * Time.deltaTime);}
+            transform.Translate((Global.playerPosition-transform.position).normalized*speed * relativeSpeed * Time.deltaTime);}
         else {
             // Inside about 1.73 units (squared 3), the wolf snaps to 1.4 units below the player.
             transform.position = Global.playerPosition - new Vector3 (0, 1.4f, 0);}
