@@ -77,9 +77,7 @@ public class Initial_Generator : AreaGenerator
         {
             // Jitters each tree by up to 0.3 units on each axis so rows read less like a grid.
             Vector2 offSet = new Vector2(-0.3f + UnityEngine.Random.value * 0.6f, -0.3f + UnityEngine.Random.value * 0.6f);
-            float fx = (x + offSet.x) * 1f;
-            float fy = (y + offSet.y) * 1f;
-            generateTree(fx, fy);
+            generateTree(x + offSet.x, y + offSet.y);
         }
         if (type == "hut")
         {

@@ -57,9 +57,7 @@ public class Level1_Generator : AreaGenerator
         {
             // Up to 0.3 units of random jitter per axis on tree placement.
             Vector2 offSet = new Vector2(-0.3f + UnityEngine.Random.value * 0.6f, -0.3f + UnityEngine.Random.value * 0.6f);
-            float fx = (x + offSet.x) * 1f;
-            float fy = (y + offSet.y) * 1f;
-            generateTree(fx, fy);
+            generateTree(x + offSet.x, y + offSet.y);
         }
         if(type == "hut")
         {

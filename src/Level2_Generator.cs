@@ -66,9 +66,7 @@ public class Level2_Generator : AreaGenerator
         {
             // Trees shift randomly by at most 0.3 units on x and z.
             Vector2 offSet = new Vector2(-0.3f + UnityEngine.Random.value * 0.6f, -0.3f + UnityEngine.Random.value * 0.6f);
-            float fx = (x + offSet.x) * 1f;
-            float fy = (y + offSet.y) * 1f;
-            generateTree(fx, fy);
+            generateTree(x + offSet.x, y + offSet.y);
         }
         if(type == "hut")
         {
