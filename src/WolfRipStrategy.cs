@@ -33,10 +33,10 @@ public class WolfRipStrategy : WolfStrategy
     {
 
         Debug.Log("FLEED!!");
-        // The int overload excludes the upper bound, so z is already a valid index. An empty
+        // The int overload excludes the upper bound, so the index is already valid. An empty
         // placesToFlee array throws here.
-        int z = Random.Range(0, placesToFlee.Length) % placesToFlee.Length;
-        transform.position = placesToFlee[z].position;
+        int index = Random.Range(0, placesToFlee.Length) % placesToFlee.Length;
+        transform.position = placesToFlee[index].position;
     }
 
     public override void gameOver()
